@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CarMain : MonoBehaviour {
+	public static float accelerometerSensibility;
+}
