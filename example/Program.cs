@@ -83,7 +83,7 @@ public static class Program {
 			g.SendMessage("Update");
 	}
 
-	static string Text(string name) {
+	public static string Text(string name) {
 		return GameObject.Find(name).GetComponent<UILabel>().text;
 	}
 

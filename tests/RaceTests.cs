@@ -9,10 +9,6 @@ public class RaceTests {
 		return GameObject.Find("MAIN").GetComponent<MainGame>();
 	}
 
-	static string Text(string name) {
-		return GameObject.Find(name).GetComponent<UILabel>().text;
-	}
-
 	static void Cross(int waypoint, GameObject by = null) {
 		GameObject.Find("Waypoint" + waypoint).SendMessage("OnTriggerEnter", (by ?? MainGame.PrefabCar).GetComponent<Collider>());
 	}
@@ -54,7 +50,7 @@ public class RaceTests {
 		GameObject camera = GameObject.Find("MainCamera");
 		Assert.Same(car.transform, camera.GetComponent<CameraControl>().Target);
 		Assert.Same(car.transform, camera.GetComponent<CamSmoothFollow>().target);
-		Assert.Equal("1/3", Text("Lap-Value"));
+		Assert.Equal("1/3", Program.Text("Lap-Value"));
 		Assert.Equal("1st: 0'40''00 wins 1000, 2nd: 0'50''00 wins 500, 3rd: 1'00''00 wins 250", Game().creditsLabel.text);
 	}
 
@@ -93,15 +89,15 @@ public class RaceTests {
 		Assert.Equal(1, game.currentWaypoint);
 
 		Lap(45);
-		Assert.Equal("2/3", Text("Lap-Value"));
-		Assert.Equal("0'45''25", Text("BestLap-Value"));
+		Assert.Equal("2/3", Program.Text("Lap-Value"));
+		Assert.Equal("0'45''25", Program.Text("BestLap-Value"));
 		Lap(40);
-		Assert.Equal("0'40''00", Text("BestLap-Value"));
+		Assert.Equal("0'40''00", Program.Text("BestLap-Value"));
 		Lap(50);
-		Assert.Equal("0'40''00", Text("BestLap-Value"));
+		Assert.Equal("0'40''00", Program.Text("BestLap-Value"));
 		Assert.Equal(GameState.Finished, game.GetGameState());
 		Assert.Equal("counter-finish", GameObject.Find("CounterSprite").GetComponent<UISprite>().spriteName);
-		Assert.Equal("3/3", Text("Lap-Value"));
+		Assert.Equal("3/3", Program.Text("Lap-Value"));
 	}
 
 	[Fact]
