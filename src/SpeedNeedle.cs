@@ -25,7 +25,7 @@ public class SpeedNeedle : MonoBehaviour {
 		if (SpeedMS < 0) SpeedMS = 0;
 		
 		if(useKmPerHour)
-			SpeedMS = SpeedMS * 1.609344F;
+			SpeedMS = SpeedMS * 3.6F;
 		
 		// Full needle travel is 100 units of speed; minSpeed and maxSpeed are not used here. At 50
 		// the angle is 0.

@@ -160,7 +160,7 @@ public class RaceTests {
 		Assert.Equal(0, NeedleAt(50), 3);
 		Assert.Equal(-134, NeedleAt(-20), 3);
 		needle.useKmPerHour = true;
-		Assert.Equal(-134 + 0.1609344 * 268, NeedleAt(10), 3);
+		Assert.Equal(-134 + 0.36 * 268, NeedleAt(10), 3);
 	}
 
 	[Fact]
