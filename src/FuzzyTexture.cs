@@ -11,7 +11,7 @@ public class FuzzyTexture : MonoBehaviour {
 		foreach(Renderer r in GetComponentsInChildren(typeof(Renderer))){
 			r.material.mainTexture.mipMapBias = mipmap;
 			r.material.mainTexture.anisoLevel = aniso;
-			Debug.Log(((Renderer)r).name);
+			Debug.Log(r.name);
 		}
 	}
 }
