@@ -1,12 +1,8 @@
 using UnityEngine;
 
 public class WaypointCounter : MonoBehaviour {
-	public int waypointValue;
+	public int waypointValue = 1;
 	private MainGame gameScript;
-	
-	public WaypointCounter(){
-		this.waypointValue = 1;
-	}
 	
 	void Start () {
 		this.gameScript = GameObject.Find("MAIN").GetComponent<MainGame>();
