@@ -16,7 +16,6 @@ public class SetAccelerometer : MonoBehaviour {
 	void OnSliderChange(float val){
 		PlayerPrefs.SetFloat("accelerometer_sensibility",val);
 		
-		if (typeof(CarMain) != null)
-			CarMain.accelerometerSensibility = PlayerPrefs.GetFloat("accelerometer_sensibility");
+		CarMain.accelerometerSensibility = PlayerPrefs.GetFloat("accelerometer_sensibility");
 	}
 }
